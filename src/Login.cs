@@ -156,6 +156,7 @@ namespace mideVio
                         {
                             DialogResult = DialogResult.OK;
                             this.Close();
+                            return;
                         }
                         else//用户凭证不存在
                         {
