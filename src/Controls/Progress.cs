@@ -46,7 +46,14 @@ namespace mideVio.Controls
         {
             try
             {
-                BeginInvoke(new MethodInvoker(delegate { DialogResult = DialogResult.OK; }));
+                BeginInvoke(new MethodInvoker(delegate
+                {
+                    // A cancelled or timed-out dialog keeps its result.
+                    if (DialogResult == DialogResult.None)
+                    {
+                        DialogResult = DialogResult.OK;
+                    }
+                }));
             }
             catch (InvalidOperationException)
             {
