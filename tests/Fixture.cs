@@ -127,16 +127,16 @@ namespace mideVio.Tests
         }
 
         /// <summary>
-        /// From now on, answers the next message box or Progress dialog with result, and hands
-        /// back what it said.
+        /// From now on, answers the next dialog of the named type (MessageBoxForm: a message box)
+        /// with result, and hands back what it said.
         /// </summary>
-        public static Func<string> Answer(DialogResult result)
+        public static Func<string> Answer(string type, DialogResult result)
         {
             string said = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && !(form is Login) && !(form is MainForm));
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && form.GetType().Name == type);
                 if (dialog != null)
                 {
                     timer.Stop();

@@ -60,7 +60,7 @@ namespace mideVio.Tests
             try
             {
                 password.Text = ServerFixture.Password;
-                var said = Ui.Answer(DialogResult.No);
+                var said = Ui.Answer("MessageBoxForm", DialogResult.No);
                 Ui.Find<Button>(login, "btnLogn").PerformClick();
                 Assert.Contains("客户端的版本已过期", said());
                 Assert.Equal(ServerFixture.Password, password.Text);
@@ -85,7 +85,7 @@ namespace mideVio.Tests
             new LastLogin().SetLogin(ServerFixture.User, ServerFixture.Password, "elsewhere");
             try
             {
-                var said = Ui.Answer(DialogResult.OK);
+                var said = Ui.Answer("MessageBoxForm", DialogResult.OK);
                 tree.ContextMenuStrip.Items["menu_refresh"].PerformClick();
                 Ui.Wait(() => main.IsDisposed);
                 Assert.Contains("您的登录被注销", said());
@@ -108,7 +108,7 @@ namespace mideVio.Tests
                 Assert.Contains("连接超时！", Ui.Balloon(login));
 
                 Ui.Find<TextBox>(login, "Password").Text = ServerFixture.Password;
-                Ui.Answer(DialogResult.Cancel);
+                Ui.Answer("Progress", DialogResult.Cancel);
                 Ui.Find<Button>(login, "btnLogn").PerformClick();
                 Assert.Contains("异常中止！", Ui.Balloon(login));
                 login.Close();
