@@ -31,7 +31,7 @@ namespace mideVio.Library
         /// </summary>
         public int Exist(string userid, string pwd, int productID, int chapterID, int productSort, int chapterSort)
         {
-            path = string.Format(@"{0}Chapter\{1}_{2}.cpt", AppDomain.CurrentDomain.BaseDirectory, productSort, chapterSort);
+            path = CachePath(productSort, chapterSort);
             if (File.Exists(path))
             {
                 return 2;
@@ -45,10 +45,15 @@ namespace mideVio.Library
         /// </summary>
         public void SetID(string userid, string pwd, int productID, int chapterID, int productSort, int chapterSort)
         {
-            path = string.Format(@"{0}Chapter\{1}_{2}.cpt", AppDomain.CurrentDomain.BaseDirectory, productSort, chapterSort);
+            path = CachePath(productSort, chapterSort);
             Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "Chapter");
             string url = string.Format(Settings.Default.ChapterUrl, Uri.EscapeDataString(userid), Uri.EscapeDataString(pwd), productID, chapterID);
             task = new Task(url, path);
+        }
+
+        private static string CachePath(int productSort, int chapterSort)
+        {
+            return string.Format(@"{0}Chapter\{1}_{2}.cpt", AppDomain.CurrentDomain.BaseDirectory, productSort, chapterSort);
         }
 
         public void Start()
