@@ -19,6 +19,7 @@ namespace Server
         private static readonly byte[] Key = Encoding.ASCII.GetBytes("mideVio.Chapter!");
         private static readonly byte[] IV = Encoding.ASCII.GetBytes("mideVio.Vector!!");
         private static readonly Dictionary<string, string> hosts = new Dictionary<string, string>();
+        private static readonly Dictionary<string, byte[]> encrypted = new Dictionary<string, byte[]>();
         private static XmlElement data;
         private static string folder;
 
@@ -170,13 +171,7 @@ namespace Server
                 context.Response.StatusCode = 404;
                 return;
             }
-            byte[] content;
-            using (Rijndael rijndael = Rijndael.Create())
-            using (ICryptoTransform encryptor = rijndael.CreateEncryptor(Key, IV))
-            {
-                byte[] plain = File.ReadAllBytes(Path.Combine(folder, chapter.GetAttribute("File")));
-                content = encryptor.TransformFinalBlock(plain, 0, plain.Length);
-            }
+            byte[] content = Encrypted(Path.Combine(folder, chapter.GetAttribute("File")));
             string range = context.Request.Headers["Range"];
             if (range == null)
             {
@@ -188,6 +183,28 @@ namespace Server
             long to = Math.Min(bounds[1] == "" ? long.MaxValue : long.Parse(bounds[1]), content.Length - 1);
             context.Response.AddHeader("Content-Range", string.Format("bytes {0}-{1}/{2}", from, to, content.Length));
             Write(context.Response, "application/octet-stream", content, from, to);
+        }
+
+        /// <summary>
+        /// A file in the .cpt form, encrypted once: a download asks for it once whole and then in ranges.
+        /// </summary>
+        private static byte[] Encrypted(string file)
+        {
+            lock (encrypted)
+            {
+                byte[] content;
+                if (!encrypted.TryGetValue(file, out content))
+                {
+                    using (Rijndael rijndael = Rijndael.Create())
+                    using (ICryptoTransform encryptor = rijndael.CreateEncryptor(Key, IV))
+                    {
+                        byte[] plain = File.ReadAllBytes(file);
+                        content = encryptor.TransformFinalBlock(plain, 0, plain.Length);
+                    }
+                    encrypted[file] = content;
+                }
+                return content;
+            }
         }
 
         /// <summary>
