@@ -134,6 +134,7 @@ namespace mideVio
                 // apart from abort or timeout.
                 progress = new Progress(new System.Threading.ThreadStart(Submit));
                 DialogResult result = progress.ShowDialog();
+                progress.Dispose();
                 switch (result)
                 {
                     case DialogResult.OK://登录凭证成功

@@ -24,6 +24,8 @@ namespace mideVio.Tests
 
         public ServerFixture()
         {
+            // The runner holds thread-pool threads, and Mono's web requests wait on the pool.
+            ThreadPool.SetMinThreads(32, 32);
             new Random(7).NextBytes(Episode);
             Directory.CreateDirectory(Folder);
             File.WriteAllBytes(Path.Combine(Folder, "big.swf"), Episode);
@@ -45,6 +47,7 @@ namespace mideVio.Tests
   </Product>
   <Product ProductID='12' ProductName='Paid' Sort='2' IsFree='false'>
     <Chapter ChapterID='3' ChapterName='Vip' Sort='1' IsFree='false' File='small.swf' />
+    <Chapter ChapterID='6' ChapterName='Gone' Sort='2' IsFree='false' File='gone.swf' />
   </Product>
   <Product ProductID='13' ProductName='Expired' Sort='3' IsFree='false'>
     <Chapter ChapterID='4' ChapterName='Vip' Sort='1' IsFree='false' File='small.swf' />
@@ -127,22 +130,28 @@ namespace mideVio.Tests
         }
 
         /// <summary>
-        /// From now on, answers the next dialog of the named type (MessageBoxForm: a message box)
-        /// with result, and hands back what it said.
+        /// From now on, answers the next count dialogs of the named type (MessageBoxForm: a message
+        /// box) with result, and hands back what they said once all are answered.
         /// </summary>
-        public static Func<string> Answer(string type, DialogResult result)
+        public static Func<string> Answer(string type, DialogResult result, int count = 1)
         {
-            string said = null;
+            string said = null, heard = "";
+            Form last = null;
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Visible && form.GetType().Name == type);
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form != last && form.Visible && form.GetType().Name == type);
                 if (dialog != null)
                 {
-                    timer.Stop();
-                    said = string.Join("\n", dialog.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                    last = dialog;
+                    heard += string.Join("\n", dialog.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
                         .Select(field => field.GetValue(dialog)).OfType<string>());
                     dialog.DialogResult = result;
+                    if (--count == 0)
+                    {
+                        timer.Stop();
+                        said = heard;
+                    }
                 }
             };
             timer.Start();

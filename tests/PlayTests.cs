@@ -72,6 +72,12 @@ namespace mideVio.Tests
             tree.SelectedNode = big;
             tree.ContextMenuStrip.Items["menu_load"].PerformClick();
             Ui.Wait(() => list.State.Text.StartsWith("当前正在播放: 第1集") && File.GetLastWriteTime(cache) != fetched);
+
+            // An episode whose file the server lacks is not played.
+            tree.SelectedNode = tree.Nodes[1].Nodes[1];
+            tree.ContextMenuStrip.Items["menu_load"].PerformClick();
+            Ui.Wait(() => list.State.Text == "正在加载 : Gone ...");
+            Ui.Wait(() => list.State.Text == "完成");
             main.Close();
         }
 
@@ -105,6 +111,17 @@ namespace mideVio.Tests
             Assert.Equal(new[] { 0, 120003, 240006, 360009, 480012 }, big.List().Select(chunk => chunk.From));
             Assert.Equal(600016, big.List().Last().To);
             Assert.Single(new Task(url + "2", Path.Combine(server.Folder, "small.cpt")).List());
+            Assert.Empty(new Task("", Path.Combine(server.Folder, "none.cpt")).List());
+
+            // A stopped task starts again.
+            big.Start();
+            Ui.Wait(() => big.IsDone());
+            big.Stop();
+            big.Start();
+            Ui.Wait(() => big.IsDone());
+            string played = Path.Combine(server.Folder, "played");
+            new EncryptFile(Path.Combine(server.Folder, "big.cpt"), played).Decrypt();
+            Assert.Equal(server.Episode, File.ReadAllBytes(played));
         }
     }
 }

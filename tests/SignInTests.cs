@@ -39,9 +39,12 @@ namespace mideVio.Tests
             Assert.False(products[3].IsRemittance);
 
             MainForm main = new MainForm(login.Productlist, login.UserInfo);
+            // As under a debugger on Windows, a control touched off its own thread throws.
+            Control.CheckForIllegalCrossThreadCalls = true;
             main.Show();
             Button count = Ui.Find<Button>(main, "buttonX1");
             Ui.Wait(() => count.Text == "课程表：共（4）个");
+            Control.CheckForIllegalCrossThreadCalls = false;
             Assert.Equal(new[] { "第1集 Big", "第2集 Small" }, Ui.Find<TreePro>(main, "treeView1").Nodes[0].Nodes.Cast<TreeNode>().Select(node => node.Text));
             Assert.True(Users.MyState(ServerFixture.User, ServerFixture.Password));
             main.Close();
@@ -74,7 +77,7 @@ namespace mideVio.Tests
         }
 
         [Fact]
-        public void SigningInOnAnotherHostEndsThisSession()
+        public void AFailedRefreshCanBeRetriedAndSigningInOnAnotherHostEndsThisSession()
         {
             Login login = Ui.SignIn(ServerFixture.User, ServerFixture.Password);
             MainForm main = new MainForm(login.Productlist, login.UserInfo);
@@ -82,6 +85,18 @@ namespace mideVio.Tests
             Button count = Ui.Find<Button>(main, "buttonX1");
             Ui.Wait(() => count.Text == "课程表：共（4）个");
             TreePro tree = Ui.Find<TreePro>(main, "treeView1");
+
+            // With the server down, the session check and the list each report the error.
+            server.Stop();
+            var failed = Ui.Answer("MessageBoxForm", DialogResult.OK, 2);
+            tree.ContextMenuStrip.Items["menu_refresh"].PerformClick();
+            Ui.Wait(() => failed() != null);
+            Assert.Empty(tree.Nodes);
+            server.Start("1.0.1.1");
+            Users.SetLogin(ServerFixture.User, ServerFixture.Password);
+            tree.ContextMenuStrip.Items["menu_refresh"].PerformClick();
+            Ui.Wait(() => tree.Nodes.Count == 4);
+
             new LastLogin().SetLogin(ServerFixture.User, ServerFixture.Password, "elsewhere");
             try
             {

@@ -80,13 +80,13 @@ namespace mideVio.Controls
         }
         public void BindTreeThread()
         {
-            // _isrefresh stops refreshes from overlapping. Only the end of BindTree clears it, and
-            // menu_refresh stays disabled while it is set.
+            // _isrefresh stops refreshes from overlapping. The end of BindTree clears it, as does a
+            // failed refresh, and menu_refresh stays disabled while it is set. BindTree touches the
+            // tree, so it runs on the UI thread.
             if (!_isrefresh)
             {
                 _isrefresh = true;
-                Thread thr = new Thread(BindTree);
-                thr.Start();
+                BeginInvoke(new invokeThread(invokeFunction));
             }
         }
         public void BindTreeRefresh()
@@ -157,6 +157,7 @@ namespace mideVio.Controls
             }
             catch (Exception er)
             {
+                _isrefresh = false;
                 Box.Show(er.Message);
             }
         }
@@ -457,9 +458,19 @@ namespace mideVio.Controls
             if (istrue)
             {
                 // Stop halts timer2 before Play runs. Otherwise the next tick would call Play
-                // again.
+                // again. Stop also clears the chunks' done flags, so IsDone is read first. A
+                // download that ended unfinished is not played, and its cache file is deleted so
+                // that the next play fetches it again.
+                bool isdone = _tm.IsDone();
                 Stop();
-                Play();
+                if (isdone)
+                {
+                    Play();
+                }
+                else
+                {
+                    File.Delete(_tm.Path);
+                }
             }
         }
 

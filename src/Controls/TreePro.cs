@@ -137,6 +137,7 @@ namespace mideVio.Controls
             if ((e.State & TreeNodeStates.Hot) != 0)
             {
                 fontColor = SystemColors.HotTrack;
+                font.Dispose();
                 font = new Font(this.Font, this.Font.Style | FontStyle.Underline);
             }
 
@@ -165,6 +166,7 @@ namespace mideVio.Controls
             {
                 graphics.DrawString(e.Node.Text, font, fontBrush, x, y);
             }
+            font.Dispose();
             using (Brush brush = new SolidBrush(itemColor))
             {
                 // The status label starts 2 pixels after the node's text width.
@@ -201,6 +203,7 @@ namespace mideVio.Controls
             if ((e.State & TreeNodeStates.Hot) != 0)
             {
                 fontColor = SystemColors.HotTrack;
+                font.Dispose();
                 font = new Font(this.Font, this.Font.Style | FontStyle.Underline);
             }
 
@@ -217,7 +220,8 @@ namespace mideVio.Controls
                 htr.X -= 20;
                 graphics.DrawIcon(Resource1.current, htr);
 
-                font = new Font(font, font.Style | FontStyle.Underline);
+                font.Dispose();
+                font = new Font(this.Font, this.Font.Style | FontStyle.Underline);
                 fontColor = Color.OrangeRed;
             }
 
@@ -228,6 +232,7 @@ namespace mideVio.Controls
             {
                 graphics.DrawString(e.Node.Text, font, fontBrush, x, y);
             }
+            font.Dispose();
             if (remittance)
             {
                 using (Brush brush = new SolidBrush(itemColor))

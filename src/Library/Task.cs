@@ -69,6 +69,8 @@ namespace mideVio.Library
         {
             if (!isrun)
             {
+                // A thread starts only once, so a stopped or failed chunk starts on a new one.
+                thread = new System.Threading.Thread(new System.Threading.ThreadStart(ChunkStart));
                 thread.Start();
             }
         }
@@ -176,7 +178,8 @@ namespace mideVio.Library
                     return false;
                 }
             }
-            return true;
+            // A task with no chunks, as when the length request failed, has downloaded nothing.
+            return list.Count > 0;
         }
 
         public int ProgressPercent()
@@ -186,7 +189,7 @@ namespace mideVio.Library
             {
                 progress += info.Progress();
             }
-            return (int)(((double)progress / (double)length) * (double)100);
+            return length > 0 ? (int)(((double)progress / (double)length) * (double)100) : 0;
         }
 
         public int Progress()
@@ -228,13 +231,13 @@ namespace mideVio.Library
         }
         public Task(string u, string p, int len)
         {
-            url = u.ToLower();
+            url = u;
             path = p;
             length = len;
             threadcount = 5;
             chunklength = 0;
             list = new List<Chunk>();
-            if (url.Substring(0, 7) != "http://")
+            if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 url = "http://" + url;
             }
@@ -337,14 +340,14 @@ namespace mideVio.Library
 
         public void SetTask(string u, string p)
         {
-            url = u.ToLower();
+            url = u;
             path = p;
             length = 0;
             threadcount = 5;
             chunklength = 0;
             list.Clear();
             list = new List<Chunk>();
-            if (url.Substring(0, 7) != "http://")
+            if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 url = "http://" + url;
             }
