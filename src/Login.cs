@@ -116,7 +116,7 @@ namespace mideVio
 
         #region Other
 
-        private void button1_Click(object sender, System.EventArgs e)
+        private void btnLogn_Click(object sender, System.EventArgs e)
         {
             // Every path that does not reach the success branch below leaves the result as Cancel.
             DialogResult = DialogResult.Cancel;
@@ -257,13 +257,13 @@ namespace mideVio
             balloonTip1.SetBalloonText(this.UserID, null);
         }
 
-        private void button2_Click(object sender, System.EventArgs e)
+        private void btnExit_Click(object sender, System.EventArgs e)
         {
             DialogResult = DialogResult.Cancel;
             this.Close();
         }
 
-        private void buttonX2_Click(object sender, System.EventArgs e)
+        private void btnReg_Click(object sender, System.EventArgs e)
         {
             System.Diagnostics.Process.Start("http://www.learning-portal.example/Register.aspx");
         }
@@ -298,8 +298,8 @@ namespace mideVio
                     }
                     else if (ctl.Name == "Password")
                     {
-                        // Passing nulls works because button1_Click reads neither argument.
-                        this.button1_Click(null, null);
+                        // Passing nulls works because btnLogn_Click reads neither argument.
+                        this.btnLogn_Click(null, null);
                     }
                 }
             }
@@ -365,7 +365,7 @@ namespace mideVio
             this.btnLogn.Size = new System.Drawing.Size(78, 23);
             this.btnLogn.TabIndex = 2;
             this.btnLogn.Text = "登 录";
-            this.btnLogn.Click += new System.EventHandler(this.button1_Click);
+            this.btnLogn.Click += new System.EventHandler(this.btnLogn_Click);
             // 
             // btnReg
             // 
@@ -375,7 +375,7 @@ namespace mideVio
             this.btnReg.Size = new System.Drawing.Size(64, 23);
             this.btnReg.TabIndex = 3;
             this.btnReg.Text = "注册";
-            this.btnReg.Click += new System.EventHandler(this.buttonX2_Click);
+            this.btnReg.Click += new System.EventHandler(this.btnReg_Click);
             // 
             // btnExit
             // 
@@ -385,7 +385,7 @@ namespace mideVio
             this.btnExit.Size = new System.Drawing.Size(43, 23);
             this.btnExit.TabIndex = 4;
             this.btnExit.Text = "退出";
-            this.btnExit.Click += new System.EventHandler(this.button2_Click);
+            this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
             // 
             // superTooltip1
             // 
