@@ -64,7 +64,7 @@ namespace mideVio.Controls
             this.treeView1.ShowRootLines = false;
             this.treeView1.Size = new System.Drawing.Size(229, 577);
             this.treeView1.TabIndex = 3;
-            this.treeView1.NodeMouseDoubleClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.treeViewEx1_NodeMouseDoubleClick);
+            this.treeView1.NodeMouseDoubleClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.treeView1_NodeMouseDoubleClick);
             // 
             // contextMenuStrip1
             // 

@@ -86,7 +86,7 @@ namespace mideVio.Controls
             if (!_isrefresh)
             {
                 _isrefresh = true;
-                BeginInvoke(new invokeThread(invokeFunction));
+                BeginInvoke(new invokeThread(invokeBindTree));
             }
         }
         public void BindTreeRefresh()
@@ -153,7 +153,7 @@ namespace mideVio.Controls
                 // products through the same instance.
                 _productlist.Clear();
                 _productlist.AddRange(plist);
-                this.Invoke(new invokeThread(invokeFunction));
+                this.Invoke(new invokeThread(invokeBindTree));
             }
             catch (Exception er)
             {
@@ -162,7 +162,7 @@ namespace mideVio.Controls
             }
         }
 
-        public void invokeFunction()
+        public void invokeBindTree()
         {
             BindTree();
         }
@@ -365,7 +365,7 @@ namespace mideVio.Controls
 
         }
 
-        private void treeViewEx1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
+        private void treeView1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             if (e.Node.Parent != null)
             {
@@ -454,8 +454,8 @@ namespace mideVio.Controls
             _progressBar.Value = _tm.ProgressPercent();
             _progressBar.Text = string.Format("{0} %", _progressBar.Value);
             // The poll ends when the task is either no longer running or done.
-            bool istrue = _tm.IsRun() == false || _tm.IsDone() == true;
-            if (istrue)
+            bool ended = !_tm.IsRun() || _tm.IsDone();
+            if (ended)
             {
                 // Stop halts timer2 before Play runs. Otherwise the next tick would call Play
                 // again. Stop also clears the chunks' done flags, so IsDone is read first. A
