@@ -97,13 +97,13 @@ namespace mideVio.Library
                             fs.Seek(position, SeekOrigin.Begin);//当前位置
                             using (Stream stream = response.GetResponseStream())
                             {
-                                int start = -1;//每次读取的字节数
+                                int count = -1;//每次读取的字节数
                                 byte[] b = new byte[buffer];
-                                while (start != 0)
+                                while (count != 0)
                                 {
-                                    start = stream.Read(b, 0, buffer);
-                                    fs.Write(b, 0, start);
-                                    progress += start;
+                                    count = stream.Read(b, 0, buffer);
+                                    fs.Write(b, 0, count);
+                                    progress += count;
                                     position = progress + from;
                                     if (position + buffer > to)
                                     {
@@ -159,9 +159,9 @@ namespace mideVio.Library
 
         public bool IsRun()
         {
-            foreach (Chunk info in list)
+            foreach (Chunk chunk in list)
             {
-                if (info.IsRun())
+                if (chunk.IsRun())
                 {
                     return true;
                 }
@@ -171,9 +171,9 @@ namespace mideVio.Library
 
         public bool IsDone()
         {
-            foreach (Chunk info in list)
+            foreach (Chunk chunk in list)
             {
-                if (!info.IsDone())
+                if (!chunk.IsDone())
                 {
                     return false;
                 }
@@ -185,19 +185,19 @@ namespace mideVio.Library
         public int ProgressPercent()
         {
             int progress = 0;
-            foreach (Chunk info in list)
+            foreach (Chunk chunk in list)
             {
-                progress += info.Progress();
+                progress += chunk.Progress();
             }
-            return length > 0 ? (int)(((double)progress / (double)length) * (double)100) : 0;
+            return length > 0 ? (int)((double)progress / length * 100) : 0;
         }
 
         public int Progress()
         {
             int progress = 0;
-            foreach (Chunk info in list)
+            foreach (Chunk chunk in list)
             {
-                progress += info.Progress();
+                progress += chunk.Progress();
             }
             return progress;
         }
@@ -205,11 +205,11 @@ namespace mideVio.Library
         public int Speed()
         {
             int speed = 0;
-            foreach (Chunk info in list)
+            foreach (Chunk chunk in list)
             {
-                if (info.IsRun() && !info.IsDone())
+                if (chunk.IsRun() && !chunk.IsDone())
                 {
-                    speed += info.Speed();
+                    speed += chunk.Speed();
                 }
             }
             return speed;
@@ -313,28 +313,28 @@ namespace mideVio.Library
                     {
                         end = length;
                     }
-                    Chunk info = new Chunk(url, path, chunklength * i, end);
-                    list.Add(info);
+                    Chunk chunk = new Chunk(url, path, chunklength * i, end);
+                    list.Add(chunk);
                 }
             }
         }
 
         public void Start()
         {
-            foreach (Chunk info in list)
+            foreach (Chunk chunk in list)
             {
-                if (!info.IsRun())
+                if (!chunk.IsRun())
                 {
-                    info.Start();
+                    chunk.Start();
                 }
             }
         }
 
         public void Stop()
         {
-            foreach (Chunk info in list)
+            foreach (Chunk chunk in list)
             {
-                info.Stop();
+                chunk.Stop();
             }
         }
 
