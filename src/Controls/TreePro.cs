@@ -114,9 +114,9 @@ namespace mideVio.Controls
         {
             Graphics graphics = e.Graphics;
             int x = e.Bounds.X + 6, y = e.Bounds.Y + 4;
-            Rectangle htr = new Rectangle(x, y, 16, 16);
+            Rectangle iconBounds = new Rectangle(x, y, 16, 16);
             x += 22;
-            ProductManager node = ((ProductManager)e.Node.Tag);
+            ProductManager product = ((ProductManager)e.Node.Tag);
             Color itemColor = Color.Blue;
             Color fontColor = Color.Black;
             Font font = new Font(this.Font, this.Font.Style);
@@ -124,12 +124,12 @@ namespace mideVio.Controls
             // Order matters: the unlocked test comes after the free test, so an unlocked,
             // unexpired product shows "(已开通)" even if it is free. Hover changes colour only, not
             // the label.
-            if (node.IsFree)
+            if (product.IsFree)
             {
                 itemColor = Color.Green;
                 text = "(免费)";
             }
-            if (node.IsRemittance && !node.IsTimeOut)
+            if (product.IsRemittance && !product.IsTimeOut)
             {
                 itemColor = Color.Red;
                 text = "(已开通)";
@@ -150,7 +150,6 @@ namespace mideVio.Controls
             {
                 Rectangle selectBounds = e.Node.Bounds;
                 selectBounds.Size = new Size(selectBounds.Width + 26, selectBounds.Height - 2);
-                selectBounds.Location = new Point(selectBounds.X, selectBounds.Y);
                 graphics.DrawRectangle(focusPen, selectBounds);
 
                 if ((e.State & TreeNodeStates.Hot) == 0)
@@ -161,7 +160,7 @@ namespace mideVio.Controls
 
 
 
-            graphics.DrawImage( Resource1.product, htr);
+            graphics.DrawImage( Resource1.product, iconBounds);
             using (Brush fontBrush = new SolidBrush(fontColor))
             {
                 graphics.DrawString(e.Node.Text, font, fontBrush, x, y);
@@ -178,27 +177,27 @@ namespace mideVio.Controls
         {
             Graphics graphics = e.Graphics;
             int x = e.Bounds.X + 24, y = e.Bounds.Y + 4;
-            Rectangle htr = new Rectangle(x, y, 16, 16);
+            Rectangle iconBounds = new Rectangle(x, y, 16, 16);
             x += 20;
-            ProductManager pnode = ((ProductManager)e.Node.Parent.Tag);
-            ChapterManager node = ((ChapterManager)e.Node.Tag);
+            ProductManager product = ((ProductManager)e.Node.Parent.Tag);
+            ChapterManager chapter = ((ChapterManager)e.Node.Tag);
             Color itemColor = Color.Blue;
             Color fontColor = Color.Black;
             Font font = new Font(this.Font, this.Font.Style);
 
             // True means the "(VIP课程)" label is shown. That happens only when neither the product
             // nor the chapter is free and the product is not unlocked and unexpired.
-            Boolean remittance = true;
+            Boolean showVip = true;
 
-            if (pnode.IsFree || node.IsFree)
+            if (product.IsFree || chapter.IsFree)
             {
                 fontColor = Color.Green;
-                remittance = false;
+                showVip = false;
             }
-            if (pnode.IsRemittance && !pnode.IsTimeOut)
+            if (product.IsRemittance && !product.IsTimeOut)
             {
                 fontColor = Color.Red;
-                remittance = false;
+                showVip = false;
             }
             if ((e.State & TreeNodeStates.Hot) != 0)
             {
@@ -211,14 +210,14 @@ namespace mideVio.Controls
 
 
 
-            graphics.DrawImage(Resource1.chapter, htr);
+            graphics.DrawImage(Resource1.chapter, iconBounds);
 
             if (e.Node == this.playNode)
             {
                 // The playing marker sits 20 pixels left of the chapter icon, at Bounds.X + 4. It
                 // comes after the hover check, so its colour wins.
-                htr.X -= 20;
-                graphics.DrawIcon(Resource1.current, htr);
+                iconBounds.X -= 20;
+                graphics.DrawIcon(Resource1.current, iconBounds);
 
                 font.Dispose();
                 font = new Font(this.Font, this.Font.Style | FontStyle.Underline);
@@ -233,7 +232,7 @@ namespace mideVio.Controls
                 graphics.DrawString(e.Node.Text, font, fontBrush, x, y);
             }
             font.Dispose();
-            if (remittance)
+            if (showVip)
             {
                 using (Brush brush = new SolidBrush(itemColor))
                 {
